@@ -6,7 +6,6 @@ namespace Talneren.Calendar.BpmOnline
         using Terrasoft.Core.DB;
         using Talneren.Calendar.Core;
         using TimeSpan = System.TimeSpan;
-        using SqlDataReader = System.Data.SqlClient.SqlDataReader;
 
         /// <summary>
         /// Reads and writes calendars through direct SQL on DayInCalendar, DayOff and
@@ -183,15 +182,13 @@ namespace Talneren.Calendar.BpmOnline
 
                         using (var dbExecutor = _userConnection.EnsureDBConnection())
                         {
-                                // Cast to SqlDataReader for GetTimeSpan, so this only works on a
-                                // SQL Server connection.
-                                using (var dataReader = (SqlDataReader)select.ExecuteReader(dbExecutor))
+                                using (var dataReader = select.ExecuteReader(dbExecutor))
                                 {
                                         while (dataReader.Read())
                                         {
                                                 var dayId = dataReader.GetGuid(0);
-                                                var from = dataReader.GetTimeSpan(1);
-                                                var to = dataReader.GetTimeSpan(2);
+                                                var from = (TimeSpan)dataReader.GetValue(1);
+                                                var to = (TimeSpan)dataReader.GetValue(2);
                                                 // Linear search per row; intervals whose day is not
                                                 // in the list are dropped by the null check.
                                                 var dayOff = calendar.OffDays.FirstOrDefault(d => ((DayOff)d).Id == dayId);

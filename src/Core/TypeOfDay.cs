@@ -1,0 +1,8 @@
+namespace Talneren.Calendar.Core
+{
+	public enum TypeOfDay
+	{
+		Weekend,
+		Work
+	}
+}
