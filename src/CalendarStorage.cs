@@ -219,9 +219,8 @@ namespace Talneren.Calendar.BpmOnline
                                         while (dataReader.Read())
                                         {
                                                 var dayId = dataReader.GetGuid(0);
-                                                // Here the time values are unboxed from GetValue
-                                                // instead, which needs the provider to return
-                                                // TimeSpan.
+                                                // The time values are unboxed from GetValue, which
+                                                // needs the provider to return TimeSpan.
                                                 var from = (TimeSpan)dataReader.GetValue(1);
                                                 var to = (TimeSpan)dataReader.GetValue(2);
 
