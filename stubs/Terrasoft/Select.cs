@@ -9,8 +9,7 @@ namespace Terrasoft.Core.DB
 	public class Select : Query
 	{
 		private readonly List<KeyValuePair<string, string>> _columns = new List<KeyValuePair<string, string>>();
-		private readonly List<string> _joins = new List<string>();
-		private readonly List<QueryCondition> _joinConditions = new List<QueryCondition>();
+		private readonly List<KeyValuePair<string, QueryCondition>> _joins = new List<KeyValuePair<string, QueryCondition>>();
 		private int? _top;
 
 		public Select(UserConnection userConnection)
@@ -76,8 +75,7 @@ namespace Terrasoft.Core.DB
 		internal QueryCondition AddJoin(string tableName, QueryColumnExpression leftExpression)
 		{
 			var condition = new QueryCondition(this, leftExpression);
-			_joins.Add(tableName);
-			_joinConditions.Add(condition);
+			_joins.Add(new KeyValuePair<string, QueryCondition>(tableName, condition));
 			return condition;
 		}
 
@@ -92,7 +90,7 @@ namespace Terrasoft.Core.DB
 
 		internal override string GetSqlText()
 		{
-			var joins = _joins.Select((table, i) => " INNER JOIN " + Quote(table) + " ON " + _joinConditions[i].ToSql());
+			var joins = _joins.Select(join => " INNER JOIN " + Quote(join.Key) + " ON " + join.Value.ToSql());
 			return "SELECT " + ColumnsSql() + " FROM " + Quote(TableName) + string.Concat(joins) + WhereSql()
 				+ (_top == null ? "" : " LIMIT " + _top);
 		}
