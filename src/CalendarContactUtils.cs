@@ -86,7 +86,7 @@ namespace Talneren.Calendar.BpmOnline
                 {
                     while (dageReader.Read())
                     {
-                        var contactId = dageReader.GetGuid(0);
+                        var contactId = dageReader.IsDBNull(0) ? Guid.Empty : dageReader.GetGuid(0);
                         // Users without a linked contact come back as an empty Guid and are
                         // skipped.
                         if (contactId != Guid.Empty)

@@ -5,7 +5,6 @@ CREATE TABLE IF NOT EXISTS "DayOff" ("Id" uuid PRIMARY KEY, "CalendarId" uuid, "
 CREATE TABLE IF NOT EXISTS "WorkingTimeInterval" (
 	"Id" uuid PRIMARY KEY DEFAULT gen_random_uuid(), "DayInCalendarId" uuid, "DayOffId" uuid, "From" time, "To" time);
 CREATE TABLE IF NOT EXISTS "Contact" ("Id" uuid PRIMARY KEY, "CalendarId" uuid);
--- ContactId is the empty Guid, not NULL, for a unit without a contact: the package reads it with GetGuid.
 CREATE TABLE IF NOT EXISTS "SysAdminUnit" ("Id" uuid PRIMARY KEY, "Name" text, "ParentRoleId" uuid,
-	"ContactId" uuid NOT NULL DEFAULT '00000000-0000-0000-0000-000000000000', "SysAdminUnitTypeValue" integer);
+	"ContactId" uuid, "SysAdminUnitTypeValue" integer);
 CREATE TABLE IF NOT EXISTS "SysUserInRole" ("Id" uuid PRIMARY KEY, "SysUserId" uuid, "SysRoleId" uuid);

@@ -19,7 +19,7 @@ namespace Talneren.Calendar.BpmOnline.Tests
 		}
 
 		[Fact]
-		public void RolesCalendarReachesContactsInChildRolesAndSkipsThoseWithACalendar()
+		public void RolesCalendarReachesContactsInChildRolesAndSkipsThoseWithACalendarOrNoContact()
 		{
 			var roleId = Db.NewUnit(Department);
 			var childRoleId = Db.NewUnit(Team, roleId);
@@ -28,6 +28,8 @@ namespace Talneren.Calendar.BpmOnline.Tests
 			var inChild = Db.NewUserWithContact(out _, childRoleId);
 			var withCalendar = Db.NewUserWithContact(out _, childRoleId, ownCalendarId);
 			var outside = Db.NewUserWithContact(out _, Db.NewUnit(Department));
+			Db.Scalar("INSERT INTO \"SysUserInRole\" (\"Id\", \"SysUserId\", \"SysRoleId\") VALUES (@p0, @p1, @p2)",
+				Guid.NewGuid(), Db.NewUnit(User), childRoleId);
 			var calendarId = Db.NewCalendar(roleId);
 
 			CalendarContactUtils.SetCalendarForContacts(Db.Fetch("Calendar", calendarId));
