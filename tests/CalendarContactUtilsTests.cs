@@ -28,8 +28,7 @@ namespace Talneren.Calendar.BpmOnline.Tests
 			var inChild = Db.NewUserWithContact(out _, childRoleId);
 			var withCalendar = Db.NewUserWithContact(out _, childRoleId, ownCalendarId);
 			var outside = Db.NewUserWithContact(out _, Db.NewUnit(Department));
-			Db.Scalar("INSERT INTO \"SysUserInRole\" (\"Id\", \"SysUserId\", \"SysRoleId\") VALUES (@p0, @p1, @p2)",
-				Guid.NewGuid(), Db.NewUnit(User), childRoleId);
+			Db.NewUserInRole(Db.NewUnit(User), childRoleId);
 			var calendarId = Db.NewCalendar(roleId);
 
 			CalendarContactUtils.SetCalendarForContacts(Db.Fetch("Calendar", calendarId));
@@ -56,8 +55,7 @@ namespace Talneren.Calendar.BpmOnline.Tests
 			var roleId = Db.NewUnit(Department);
 			var calendarId = Db.NewCalendar(roleId);
 			var contactId = Db.NewUserWithContact(out var userId);
-			var rowId = Guid.NewGuid();
-			Db.Scalar("INSERT INTO \"SysUserInRole\" (\"Id\", \"SysUserId\", \"SysRoleId\") VALUES (@p0, @p1, @p2)", rowId, userId, roleId);
+			var rowId = Db.NewUserInRole(userId, roleId);
 
 			CalendarContactUtils.SetCalendarForUserInGroup(Db.Fetch("SysUserInRole", rowId));
 

@@ -61,10 +61,19 @@ namespace Talneren.Calendar.BpmOnline.Tests
 				userId, contactId);
 			if (roleId != null)
 			{
-				Scalar("INSERT INTO \"SysUserInRole\" (\"Id\", \"SysUserId\", \"SysRoleId\") VALUES (@p0, @p1, @p2)",
-					Guid.NewGuid(), userId, roleId);
+				NewUserInRole(userId, roleId.Value);
 			}
 			return contactId;
+		}
+
+		/// <summary>
+		/// A SysUserInRole row putting the user in the role; returns the row's id.
+		/// </summary>
+		public static Guid NewUserInRole(Guid userId, Guid roleId)
+		{
+			var id = Guid.NewGuid();
+			Scalar("INSERT INTO \"SysUserInRole\" (\"Id\", \"SysUserId\", \"SysRoleId\") VALUES (@p0, @p1, @p2)", id, userId, roleId);
+			return id;
 		}
 
 		public static Guid? CalendarOf(Guid contactId)
