@@ -82,11 +82,11 @@ namespace Talneren.Calendar.BpmOnline
 
             using (var dbExecutor = userConnection.EnsureDBConnection())
             {
-                using (var dageReader = contactsSelect.ExecuteReader(dbExecutor))
+                using (var dataReader = contactsSelect.ExecuteReader(dbExecutor))
                 {
-                    while (dageReader.Read())
+                    while (dataReader.Read())
                     {
-                        var contactId = dageReader.IsDBNull(0) ? Guid.Empty : dageReader.GetGuid(0);
+                        var contactId = dataReader.IsDBNull(0) ? Guid.Empty : dataReader.GetGuid(0);
                         // Users without a linked contact come back as an empty Guid and are
                         // skipped.
                         if (contactId != Guid.Empty)
@@ -95,7 +95,7 @@ namespace Talneren.Calendar.BpmOnline
                         }
                     }
 
-                    dageReader.Close();
+                    dataReader.Close();
                 }
             }
 
