@@ -74,7 +74,7 @@ namespace Talneren.Calendar.BpmOnline
         private static ISet<Guid> GetContactsInGroup(UserConnection userConnection, Guid sysAdminUnitId)
         {
             var childAdminUnits = GetChildAdminUnits(sysAdminUnitId.ToString(), userConnection);
-            var contactsIdColletion = new HashSet<Guid>();
+            var contactIds = new HashSet<Guid>();
             var contactsSelect = (Select)new Select(userConnection)
                 .Column("ContactId").From("SysAdminUnit")
                 .InnerJoin("SysUserInRole").On("SysUserInRole", "SysUserId").IsEqual("SysAdminUnit", "Id")
@@ -91,7 +91,7 @@ namespace Talneren.Calendar.BpmOnline
                         // skipped.
                         if (contactId != Guid.Empty)
                         {
-                            contactsIdColletion.Add(contactId);
+                            contactIds.Add(contactId);
                         }
                     }
 
@@ -99,7 +99,7 @@ namespace Talneren.Calendar.BpmOnline
                 }
             }
 
-            return contactsIdColletion;
+            return contactIds;
         }
         
         /// <summary>
