@@ -168,8 +168,8 @@ namespace Talneren.Calendar.BpmOnline
                 /// </summary>
                 private void LoadDayOffPeriods(ICalendar calendar)
                 {
-                        var days = (from DayOff d in calendar.OffDays select d.Id).ToArray();
-                        if (days.Length == 0)
+                        var dayIds = (from DayOff d in calendar.OffDays select d.Id).ToArray();
+                        if (dayIds.Length == 0)
                         {
                                 return;
                         }
@@ -177,7 +177,7 @@ namespace Talneren.Calendar.BpmOnline
                         var select = (Select)new Select(_userConnection)
                                 .From("WorkingTimeInterval")
                                 .Column("DayOffId").Column("From").Column("To")
-                                .Where("DayOffId").In(Column.Parameters(days));
+                                .Where("DayOffId").In(Column.Parameters(dayIds));
                         select.SpecifyNoLockHints(true);
 
                         using (var dbExecutor = _userConnection.EnsureDBConnection())
@@ -200,8 +200,8 @@ namespace Talneren.Calendar.BpmOnline
 
                 private void LoadDayPeriods(ICalendar calendar)
                 {
-                        var days = (from DayInCalendar d in calendar.Days select d.Id).ToArray();
-                        if (days.Length == 0)
+                        var dayIds = (from DayInCalendar d in calendar.Days select d.Id).ToArray();
+                        if (dayIds.Length == 0)
                         {
                                 return;
                         }
@@ -209,7 +209,7 @@ namespace Talneren.Calendar.BpmOnline
                         var select = (Select)new Select(_userConnection)
                                 .From("WorkingTimeInterval")
                                 .Column("DayInCalendarId").Column("From").Column("To")
-                                .Where("DayInCalendarId").In(Column.Parameters(days));
+                                .Where("DayInCalendarId").In(Column.Parameters(dayIds));
                         select.SpecifyNoLockHints(true);
 
                         using (var dbExecutor = _userConnection.EnsureDBConnection())
